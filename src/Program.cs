@@ -10,6 +10,8 @@ namespace penis {
 			string f = null;
 			while (true) {
 				f = Console.ReadLine();
+				if (f == null)
+					return;
 				if(File.Exists(f))
 					break;
 				Console.WriteLine("what this does not exist");

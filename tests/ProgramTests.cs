@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Threading;
 using Xunit;
 
 namespace penis {
@@ -28,6 +29,12 @@ namespace penis {
 			Assert.Equal("File path absolute:\nwhat this does not exist\nPALLET\n"
 				+ "0F00FH,0F10EH,0F20DH,0F30CH,0F40BH,0F50AH,0F609H,0F708H,0F807H,\n"
 				+ "IMAGE\n00002H,00002H,03210H,07654H,08008H,01111H", o);
+			Console.SetIn(new StringReader("/no/such.png\n"));
+			var t = new Thread(Program.Main);
+			t.Start();
+			var ended = t.Join(5000);
+			t.Abort();
+			Assert.True(ended, "input ended, but it kept asking");
 		}
 
 		[Fact]
