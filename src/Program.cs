@@ -54,15 +54,15 @@ namespace penis {
 				var pix2 = Wrap(bmp, i+2);
 				var pix3 = Wrap(bmp, i+3);
 				
-				var penis = colors.FindIndex(X => X.A == pix0.A && X.R == pix0.R && X.G == pix0.G && X.B == pix0.B);
-				var balls0 = colors.FindIndex(X => X.A == pix1.A && X.R == pix1.R && X.G == pix1.G && X.B == pix1.B) << 4;
-				var scrotum0 = colors.FindIndex(X => X.A == pix2.A && X.R == pix2.R && X.G == pix2.G && X.B == pix2.B) << 8;
-				var scrotum1 = colors.FindIndex(X => X.A == pix3.A && X.R == pix3.R && X.G == pix3.G && X.B == pix3.B) << 12;
+				var nibble0 = colors.FindIndex(X => X.A == pix0.A && X.R == pix0.R && X.G == pix0.G && X.B == pix0.B);
+				var nibble1 = colors.FindIndex(X => X.A == pix1.A && X.R == pix1.R && X.G == pix1.G && X.B == pix1.B) << 4;
+				var nibble2 = colors.FindIndex(X => X.A == pix2.A && X.R == pix2.R && X.G == pix2.G && X.B == pix2.B) << 8;
+				var nibble3 = colors.FindIndex(X => X.A == pix3.A && X.R == pix3.R && X.G == pix3.G && X.B == pix3.B) << 12;
 
 				// Each index is below 16, so the four nibbles never overlap and adding equals
 				// OR-ing; pixel 0 lands in the lowest nibble. Indices 1,2,3,4 give 0x4321.
-				var AABBCCDD = penis + balls0 + scrotum0 + scrotum1;
-				Console.Write("," + ToHex((short) AABBCCDD));
+				var word = nibble0 + nibble1 + nibble2 + nibble3;
+				Console.Write("," + ToHex((short) word));
 			}
 
 			Console.ReadLine();
